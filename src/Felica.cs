@@ -156,7 +156,7 @@ namespace FelicaTest
             }
 
             // 取得成功 ...
-            Util.PrintMessage("Version: {0}", Util.ConvertBytesToStr(byteList, byteList.Length) );
+            Util.PrintMessage("Version: {0}", Util.ConvertBytesToStr(byteList, byteList.Length).TrimEnd('\0') );
             return true;
 
         }
@@ -186,7 +186,7 @@ namespace FelicaTest
             }
 
             // 取得成功 ...
-            Util.PrintMessage("Copyright: {0}", Util.ConvertBytesToStr(byteList, byteList.Length));
+            Util.PrintMessage("Copyright: {0}", Util.ConvertBytesToStr(byteList, byteList.Length).TrimEnd('\0'));
             return true;
         }
 
@@ -220,7 +220,7 @@ namespace FelicaTest
 
             // 成功 ...
             Util.PrintMessage("Plugin Path: " + pluginPath);
-            Util.PrintMessage(Util.ConvertBytesToStr(byteList, byteList.Length));
+            Util.PrintMessage(Util.ConvertBytesToStr(byteList, byteList.Length).TrimEnd('\0'));
             return true;
         }
 

@@ -246,9 +246,10 @@ namespace FelicaTest
         /// <param name="id">カードID</param>
         private void DealId(long id)
         {
-            // Negative means a read error. Zero is sent and shown only once, when a card was
-            // previously present, so repeated errors with no card produce no traffic.
-            if (id < 0)
+            // -1 means a read error; any other negative value is a card ID. Zero is sent and shown
+            // only once, when a card was previously present, so repeated errors with no card
+            // produce no traffic.
+            if (id == -1)
             {   // 読み取り エラー
                 // エラーの場合は0にして送る
                 if (currentId != 0)
@@ -266,7 +267,7 @@ namespace FelicaTest
             }
             else
             {   // 読み取り 正常
-                // Every positive ID is sent, even if it equals the one already held, so the server
+                // Every card ID is sent, even if it equals the one already held, so the server
                 // gets one message per successful poll.
                 SendId(id);
                 SetCurrentId(id);
@@ -849,6 +850,7 @@ namespace FelicaTest
                 // just loaded, so it prints nothing unless the control clamps the value.
                 numericUpDownInterval.Value = this.rxIntervalTime;
                 checkBoxMessage.Checked = this.messageEnabled;
+                checkBoxSocket.Checked = this.socketEnabled;
             }
             catch (IOException e)
             {
@@ -899,15 +901,14 @@ namespace FelicaTest
             if (ret)
             {
                 Util.PrintMessage(true, "サーバに接続しました.");
-                // Reached only after a successful Connect. The failure branch below also reads
-                // serverIp.
+                // Reached only after a successful Connect.
                 Util.PrintMessage("IP:{0}, Port:{1}", client.serverIp.ToString(), client.serverPort);
                 return true;
             }
             else
             {
                 Util.PrintMessage(true, "サーバの接続に失敗しました.");
-                Util.PrintMessage(false, "IP:{0}, Port:{1}", client.serverIp.ToString(), client.serverPort);
+                Util.PrintMessage(false, "IP:{0}, Port:{1}", client.serverIp, client.serverPort);
                 return false;
             }
         }
