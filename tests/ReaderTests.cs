@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 
@@ -12,14 +11,6 @@ namespace FelicaTest.Tests
         // IDm 0123456789ABCDEF: its bytes read as Polling reads them, eighth byte 0xEF
         const string CardLine = "0123456789ABCDEF 0102030405060708 0003 FE00";
         const long CardId = -1167088121787636991;
-
-        // Presses 接続 and checks the first line the server gets: "clientId,0,time"
-        static void Connect(RunningForm form, Server server)
-        {
-            form.SetPort(server.Port);
-            form.Click("buttonOpen");
-            Assert.Matches(new Regex("^1,0,[^,\r]+$"), server.ReadLine());
-        }
 
         [Fact]
         public void ResetShowsLibraryVersionAndCopyright()
@@ -40,7 +31,7 @@ namespace FelicaTest.Tests
             using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
-                Connect(form, server);
+                form.Connect(server);
                 Assert.Contains("FirmWare Version: 1.0", form.Messages);
                 Assert.True(form.Enabled("buttonRead"));
                 Assert.True(form.Enabled("buttonReadStart"));
@@ -68,7 +59,7 @@ namespace FelicaTest.Tests
             using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
-                Connect(form, server);
+                form.Connect(server);
                 form.Click("buttonRead");
                 Assert.Equal(CardId.ToString(), form.Text("textBoxId"));
                 Assert.StartsWith("1," + CardId + ",", server.ReadLine());
@@ -91,7 +82,7 @@ namespace FelicaTest.Tests
             using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
-                Connect(form, server);
+                form.Connect(server);
                 form.Click("buttonReadStart");
                 Assert.False(form.Enabled("buttonReadStart"));
                 Assert.StartsWith("1," + CardId + ",", server.ReadLine());
@@ -114,7 +105,7 @@ namespace FelicaTest.Tests
             using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
-                Connect(form, server);
+                form.Connect(server);
                 form.Click("buttonClose");
                 Assert.Equal("DCON", server.ReadLine());
                 Assert.True(form.Enabled("buttonOpen"));
@@ -130,7 +121,7 @@ namespace FelicaTest.Tests
             using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
-                Connect(form, server);
+                form.Connect(server);
                 Assert.Equal(new byte[] { 0x00, 0x03, 0xFE, 0x00 }, form.Ui(() => Util.felica.GetSystemCode(CardId)));
                 // Another card's IDm: the single zero byte of a failure
                 Assert.Equal(new byte[] { 0 }, form.Ui(() => Util.felica.GetSystemCode(578437695752307201)));

@@ -82,6 +82,14 @@ namespace FelicaTest.Tests
 
         public void SetPort(int port) { Ui(() => Find<NumericUpDown>("numericUpDownPort").Value = port); }
 
+        // Presses 接続 and checks the first line the server gets: "clientId,0,time"
+        public void Connect(Server server)
+        {
+            SetPort(server.Port);
+            Click("buttonOpen");
+            Assert.Matches(new System.Text.RegularExpressions.Regex("^1,0,[^,\r]+$"), server.ReadLine());
+        }
+
         // Waits until the condition, read on the form's thread, holds
         public bool WaitFor(Func<bool> condition, int milliseconds = 5000)
         {

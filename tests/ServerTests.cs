@@ -16,9 +16,7 @@ namespace FelicaTest.Tests
             using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
-                form.SetPort(server.Port);
-                form.Click("buttonOpen");
-                server.ReadLine();
+                form.Connect(server);
                 Assert.True(form.Client.isOpen);
 
                 server.Send("AB");
