@@ -618,7 +618,7 @@ namespace FelicaTest
             try
             {
                 // IPアドレス取得
-                string ip = this.client.serverIp.ToString();
+                string ip = this.client.serverIp + "";
                 this.client.serverIp = IPAddress.Parse(textBoxIp.Text);
                 if (this.client.serverIp.ToString() != ip)
                 {

@@ -36,6 +36,7 @@ namespace FelicaTest.Tests
         public void MistypedServerIpFailsConnectAndKeepsWindow()
         {
             using (Card card = new Card("0123456789ABCDEF 0102030405060708"))
+            using (Server server = new Server())
             using (RunningForm form = new RunningForm())
             {
                 form.Type("textBoxIp", "abc");
@@ -44,6 +45,10 @@ namespace FelicaTest.Tests
                 Assert.Contains("サーバの接続に失敗しました.", form.Messages);
                 Assert.True(form.Ui(() => form.Form.Visible));
                 Assert.True(form.Enabled("buttonOpen"));
+
+                // The corrected address is taken, and 接続 reaches the server
+                form.Type("textBoxIp", "127.0.0.1");
+                form.Connect(server);
             }
         }
     }
