@@ -106,7 +106,8 @@ namespace FelicaTest
             }
 
             // A refused or unreachable server only yields false here; other exceptions are printed
-            // before returning false.
+            // before returning false. Either way the socket that was not connected is closed.
+            socket.Close();
             return false;
         }
         
@@ -191,6 +192,10 @@ namespace FelicaTest
                     byte[] buff = new byte[NetworkBuffSize];
 
                     socketStatus = socket.Receive(buff, 0, buff.Length, SocketFlags.None);
+                    // 0 means the server has closed its side of the connection, which ends it as
+                    // the disconnect command does.
+                    if (0 == socketStatus)
+                        form.DisconnectServer();
                     if (0 < socketStatus)
                     {
                         // A null result means nothing usable came in, and the loop waits for the

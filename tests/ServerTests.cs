@@ -33,6 +33,21 @@ namespace FelicaTest.Tests
         }
 
         [Fact]
+        public void ServerClosingConnectionDisconnects()
+        {
+            using (Card card = new Card("0123456789ABCDEF 0102030405060708"))
+            using (Server server = new Server())
+            using (RunningForm form = new RunningForm())
+            {
+                form.Connect(server);
+                server.Dispose();
+                Assert.True(form.WaitFor(() => !form.Client.isOpen));
+                Assert.True(form.WaitFor(() => form.Find<Control>("buttonOpen").Enabled));
+                Assert.False(form.Enabled("buttonRead"));
+            }
+        }
+
+        [Fact]
         public void MistypedServerIpFailsConnectAndKeepsWindow()
         {
             using (Card card = new Card("0123456789ABCDEF 0102030405060708"))
