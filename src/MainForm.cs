@@ -644,10 +644,11 @@ namespace FelicaTest
             {
                 return;
             }
+            // Reading Value first commits the typed text, kept within the control's range, and
+            // ValueChanged takes it; text that is empty or no number leaves the value as it was.
+            decimal value = numericUpDownPort.Value;
             int port = this.client.serverPort;
-            // Leave parses the displayed text, which can differ from Value until the control
-            // commits its edit.
-            this.client.serverPort = int.Parse(numericUpDownPort.Text);
+            this.client.serverPort = (int)value;
             if (this.client.serverPort != port)
             {
                 // 変更された時に表示
@@ -685,8 +686,10 @@ namespace FelicaTest
             {
                 return;
             }
+            // Reading Value commits the typed text, as in numericUpDownPort_Leave.
+            decimal value = numericUpDownClient.Value;
             int id = this.client.id;
-            this.client.id = int.Parse(numericUpDownClient.Text);
+            this.client.id = (int)value;
             if (this.client.id != id)
             {
                 // 変更された時に表示

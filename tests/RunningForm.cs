@@ -69,13 +69,15 @@ namespace FelicaTest.Tests
             get { return (Client)typeof(MainForm).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form); }
         }
 
-        // Types into a field and leaves it, as a person does
+        // Types into a field (an up-down's edit box) and leaves it, as a person does
         public void Type(string name, string text)
         {
             Ui(() =>
             {
-                Find<Control>(name).Focus();
-                Find<Control>(name).Text = text;
+                Control field = Find<Control>(name);
+                field.Focus();
+                foreach (Control part in field.Controls) if (part is TextBox) field = part;
+                field.Text = text;
                 Find<Control>("checkBoxSocket").Focus();
             });
         }

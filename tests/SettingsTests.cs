@@ -11,6 +11,14 @@ namespace FelicaTest.Tests
             using (RunningForm form = new RunningForm())
             {
                 form.KeepSettings = true;
+                // Emptied or out of its range, a field leaves the port and client ID as shown
+                form.Type("numericUpDownPort", "");
+                form.Type("numericUpDownClient", "");
+                Assert.Equal(4321, form.Client.serverPort);
+                Assert.Equal(1, form.Client.id);
+                form.Type("numericUpDownPort", "100000");
+                form.Type("numericUpDownPort", "200000");
+                Assert.Equal(100000, form.Client.serverPort);
                 form.Type("textBoxIp", "127.0.0.2");
                 form.Ui(() =>
                 {
