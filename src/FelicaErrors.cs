@@ -16,10 +16,7 @@ internal class FelicaErrors
 	internal const int	FELICA_MEMORY_ALLOCATION_ERROR				= 1003;
 	internal const int	FELICA_THREAD_CREATION_ERROR				= 1004;
 	internal const int	FELICA_LIBRARY_NOT_INITIALIZED				= 1005;
-	/// <summary>
-	/// Means the library is already initialized, as its message in the switch says.
-	/// </summary>
-	internal const int	FELICA_LIBRARY_ALREADY						= 1006;
+	internal const int	FELICA_LIBRARY_ALREADY_INITIALIZED			= 1006;
 
 	internal const int	FELICA_INVALID_FILE_NAME					= 1007;
 	internal const int	FELICA_FILE_NOT_FOUND						= 1008;
@@ -35,10 +32,7 @@ internal class FelicaErrors
 
 	internal const int	FELICA_INVALID_COMMUNICATIONS_PORT_NAME		= 1017;
 	internal const int	FELICA_COMMUNICATIONS_PORT_NOT_FOUND		= 1018;
-	/// <summary>
-	/// The misspelt name is used as it stands by the switch below.
-	/// </summary>
-	internal const int	FELICA_COMMUNICATIONS_PORT_OPEN_ERORR		= 1019;
+	internal const int	FELICA_COMMUNICATIONS_PORT_OPEN_ERROR		= 1019;
 	internal const int	FELICA_COMMUNICATIONS_PORT_NOT_OPENED		= 1020;
 	internal const int	FELICA_COMMUNICATIONS_PORT_ALREADY_OPENED	= 1021;
 
@@ -72,10 +66,7 @@ internal class FelicaErrors
 	internal const int	FELICA_READ_BLOCK_ERROR							= 1040;
 	internal const int	FELICA_WRITE_BLOCK_ERROR						= 1041;
 	internal const int	FELICA_READ_BLOCK_WITHOUT_ENCRYPTION_ERROR		= 1042;
-	/// <summary>
-	/// The misspelt name is used as it stands by the switch below.
-	/// </summary>
-	internal const int	FELICA_WRITE_BLOCK_WIHTOUT_ENCRYPTION_ERROR		= 1043;
+	internal const int	FELICA_WRITE_BLOCK_WITHOUT_ENCRYPTION_ERROR		= 1043;
 	internal const int	FELICA_DUMB_ERROR								= 1044;
 	internal const int	FELICA_MAKE_ACCESS_KEYS_ERROR					= 1045;
 	/// <summary>
@@ -133,7 +124,7 @@ internal class FelicaErrors
             case FELICA_LIBRARY_NOT_INITIALIZED:
                 retStr = "ライブラリが初期化されていません";
                 break;
-            case FELICA_LIBRARY_ALREADY:
+            case FELICA_LIBRARY_ALREADY_INITIALIZED:
                 retStr = "ライブラリは既に初期化されています";
                 break;
             case FELICA_INVALID_FILE_NAME:
@@ -172,7 +163,7 @@ internal class FelicaErrors
             case FELICA_COMMUNICATIONS_PORT_NOT_FOUND :
                 retStr = "ポートを見つけることが出来ません ";
                 break;
-            case FELICA_COMMUNICATIONS_PORT_OPEN_ERORR :
+            case FELICA_COMMUNICATIONS_PORT_OPEN_ERROR :
                 retStr = "ポートをオープンすることが出来ません";
                 break;
             case FELICA_COMMUNICATIONS_PORT_NOT_OPENED :
@@ -244,7 +235,7 @@ internal class FelicaErrors
             case FELICA_READ_BLOCK_WITHOUT_ENCRYPTION_ERROR:
                 retStr = "カードからの鍵のないサービスデータの読み込みに失敗しました ";
                 break;
-            case FELICA_WRITE_BLOCK_WIHTOUT_ENCRYPTION_ERROR:
+            case FELICA_WRITE_BLOCK_WITHOUT_ENCRYPTION_ERROR:
                 retStr = "カードへの鍵のないサービスデータの書き込みに失敗しました ";
                 break;
             case FELICA_DUMB_ERROR:

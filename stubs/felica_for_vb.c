@@ -16,7 +16,7 @@
 #include <string.h>
 
 #define FELICA_LIBRARY_NOT_INITIALIZED		1005
-#define FELICA_LIBRARY_ALREADY				1006
+#define FELICA_LIBRARY_ALREADY_INITIALIZED	1006
 #define FELICA_READER_WRITER_OPEN_AUTO_ERROR	1028
 #define FELICA_READER_WRITER_NOT_OPENED		1029
 #define FELICA_POLLING_ERROR				1036
@@ -117,7 +117,7 @@ static int read_card(struct card *card, int error_type)
 int initialize_library(void)
 {
 	if (initialized)
-		return fail(FELICA_LIBRARY_ALREADY, 0);
+		return fail(FELICA_LIBRARY_ALREADY_INITIALIZED, 0);
 	initialized = 1;
 	return 1;
 }
