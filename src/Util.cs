@@ -22,8 +22,8 @@ namespace FelicaTest
 				return;
 			}
 
-			// "Op. Cancel"の場合はエラー扱いとしない
-			if(rwerr==157)
+			// カードが無い場合はエラー扱いとしない
+			if(rwerr==FelicaRWErrors.RW_CARD_NOT_FOUND)
 			{
 				return;
 			}
