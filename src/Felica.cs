@@ -230,15 +230,15 @@ namespace FelicaTest
         {
             // 戻り値格納用 ...
             bool returnValue = false;
-            // Passed as the module number to the native call.
-            const byte readerId = 126;
+            // バージョンを取得するモジュールの番号 ...
+            const byte moduleNumber = 126;
 
             // 取得した値の格納先 ...
             byte[] byteList = new byte[2];
 
             fixed (byte* p1 = &byteList[0])
             {
-                returnValue = rw_check_firmware_version(readerId, p1);
+                returnValue = rw_check_firmware_version(moduleNumber, p1);
             }
 
             // 失敗 ...
@@ -314,11 +314,8 @@ namespace FelicaTest
             // 戻り値格納変数の宣言 ...
             bool result = false;
 
-            // FeliCa リーダ・ライタで指定するシステムコード ...
-            byte[] tempSystemCode = new byte[2] { 0xFF, 0xFF };
-
             // ポーリングで指定するシステムコード ...
-            byte[] pollingSystemCode = tempSystemCode;
+            byte[] pollingSystemCode = new byte[2] { 0xFF, 0xFF };
 
             // ポーリングで指定するタイムスロット ...
             const byte pollingTimeSlot = 0x01;
