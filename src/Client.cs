@@ -54,12 +54,12 @@ namespace FelicaTest
 
         #region constructor(s) ...
 
-        public Client( MainForm form, int id, IPAddress ip, int p )
+        public Client( MainForm form, int id, IPAddress ip, int port )
         {
             this.form = form;
             this.id = id;
             this.serverIp = ip;
-            this.serverPort = p;
+            this.serverPort = port;
         }
 
         #endregion
